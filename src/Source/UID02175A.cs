@@ -519,6 +519,7 @@ namespace Ixlelin.UserPanel
 			objCondition = objRetrieveEntity.NewCondition();
 			objCondition.Equals("ATVIT_CODE", _Entity.ATVIT_CODE);
 
+			this._DataPermission.TABLE_NAME = "ATVITBM";
 			this._DataPermission.UpdateCondition(objCondition);
 
 			EntityObject objIEntity = base.Trans.RetrieveEntity( objRetrieveEntity );

@@ -276,12 +276,12 @@ namespace Ixlelin.UserPanel
                     objAComponent = new WebDateBox();
                 }
                 else
-                if (vtmpCDFManagement.getValue("CDF_CODE") == "L")
+                if (vtmpCDFManagement.getValue("CDF_TP_CODE") == "L")
                 {
                     objAComponent = new WebCheckBox();
                 }
                 else
-                if (vtmpCDFManagement.getValue("CDF_CODE") == "N")
+                if (vtmpCDFManagement.getValue("CDF_TP_CODE") == "N")
                 {
                     objAComponent = new WebFloatBox();
                 }
