@@ -88,8 +88,10 @@ namespace Ixlelin.Framework.UI
 
 	public class Window
 	{
+		// a button posts its event and status; Add (DEFAULT) posts the form's fields empty
 		private const string SCRIPT = "function ZZAct(a,s,o){var f=document.forms[0];f.ZZEventArgs.value=a;f.ZZEventStatus.value=s;"
-			+ "if(o)f.ZZEventOpts.value=o;f.submit();}function RefreshData(u,m,f){}";
+			+ "if(o)f.ZZEventOpts.value=o;if(a=='DEFAULT')f.querySelectorAll('table [name]:not([type=checkbox])').forEach(function(e){e.value=''});"
+			+ "f.submit();}function RefreshData(u,m,f){}";
 		public StreamContext Trans;
 		public string ZZLiveBlock = "";
 		public string LOGON_LANG = "";
