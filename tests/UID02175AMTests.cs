@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dot.StreamObject;
@@ -11,7 +12,14 @@ namespace Ixlelin.Tests
 {
 	public static class Db
 	{
-		// A01 Alpha S01, A02 Beta S02, A03 Gamma S01; ADMIN with every right and no data rights
+		// what the host sets for a web application, so that the configuration of a page request reads its web.config
+		static Db()
+		{
+			AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+			AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+			AppDomain.CurrentDomain.SetData(".appVPath", "/");
+		}
+
 		public static void Reset()
 		{
 			Sql("DELETE FROM ATVITBM; DELETE FROM ZZDATAPERMISSION; DELETE FROM ZZCDF; UPDATE ZZSETTING SET SETTING_VALUE = 'YES';"
