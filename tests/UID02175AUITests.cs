@@ -60,6 +60,10 @@ namespace Ixlelin.Tests
 			p = Page("ZZLiveBlock=NONE");
 			Assert.Contains("No access right", p);
 			Assert.DoesNotContain("<td>Gamma</td>", p);
+			UID02175AUI a = new UID02175AUI();
+			a.OnInit(new HttpContext(new HttpRequest("UID02175A.aspx", "http://localhost/UID02175A.aspx", "ZZLiveBlock=DEMO"), new HttpResponse(new StringWriter())));
+			a.DbName = "NONE";
+			a.Process();
 		}
 
 		[Fact]

@@ -234,7 +234,10 @@ namespace Ixlelin.UserPanel
 			}			
 			finally
 			{
-				base.Trans.Close();
+				if(base.Trans != null)
+				{
+					base.Trans.Close();
+				}
 				ZZTrace.Debug(ZFILE_NAME,"Finally");
 			}
 		}
