@@ -17,7 +17,7 @@ namespace Ixlelin.UserPanel
 		private const string ZFILE_NAME = "UID02175AM";
 		private const string IXLELIN_EDITION = "MIN" ; 
 
-		Dot.StreamObject.CriteriaRetrieve objRetrieveEntity;
+		CriteriaRetrieve objRetrieveEntity;
 		List<EntityObject> objEntityContainer;
 		Condition objCondition;
 
@@ -246,7 +246,6 @@ namespace Ixlelin.UserPanel
 			bool vOrderByAsc = this._Setting.getBoolean("ZZOrderByAsc", "YES");
             string vColumn;
             string vData;
-			string vColumnName;
 			Condition objMultiCondition;
 
             switch (objEventArgs.UDEF_CODE)
@@ -308,16 +307,14 @@ namespace Ixlelin.UserPanel
 
                     foreach (string vColumnItem in vColumn.Split(';'))
                     {
-					    vColumnName = vColumnItem;
-					
 					    if (objEventArgs.Data.Count > 1)
 					    {
 						    objMultiCondition = objCondition.NewCondition();
-						    objMultiCondition.Expression( vColumnName ,  vData  );
+						    objMultiCondition.Expression( vColumnItem ,  vData  );
 					    }
 					    else
 					    {
-						    objCondition.Expression( vColumnName ,  vData  );
+						    objCondition.Expression( vColumnItem ,  vData  );
 					    }
                     }
 
@@ -432,7 +429,7 @@ namespace Ixlelin.UserPanel
 
 			#region < Retrieve >
 			objEntity.ATVIT_CODE = _Entity.ATVIT_CODE;
-			base.Trans.RetrieveEntity((EntityObject)objEntity);
+			base.Trans.RetrieveEntity(objEntity);
 			if (objEntity.Verified)
 			{
 				_Entity.Exceptions.Add(new LogisticException("ATVIT_CODE","DataExist", _Entity.ATVIT_CODE));
@@ -485,7 +482,7 @@ namespace Ixlelin.UserPanel
 			#endregion
 
 			
-			base.Trans.SaveChanges((EntityObject)objEntity);
+			base.Trans.SaveChanges(objEntity);
 			_Entity.DATA_STATUS_CODE = "Verified";
 			return(_Entity);
 		}

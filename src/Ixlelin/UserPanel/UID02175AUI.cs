@@ -246,7 +246,6 @@ namespace Ixlelin.UserPanel
 		{
 			_UID02175AV.OnInit(objHttpContext);
 			base.DbName = _UID02175AV.DbName;
-			base.DbName = _UID02175AV.DbName;
 			base.ZZEventArgs = _UID02175AV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE = _UID02175AV.ZZVIEW_STATUS_CODE;
 			_UID02175AM.ZZLOGON_ID = _UID02175AV.ZZLOGON_ID;
