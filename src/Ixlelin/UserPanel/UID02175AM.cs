@@ -628,7 +628,7 @@ namespace Ixlelin.UserPanel
 		#endregion
 
         #region < UserDefine >
-        public UID02175AE UserDefine(XEventArgs cMethod, UID02175AE _Entity)
+        public UID02175AE UserDefine(XEventArgs objEventArgs, UID02175AE _Entity)
         {
             return _Entity;
         }

@@ -45,7 +45,7 @@ namespace Ixlelin.UserPanel
 
         private WebHideBox objDATA_VFS_UXDIR_CODE = new WebHideBox();
         private WebCaption objATVITBM_XUID_CODE = new WebCaption();
-        private List<AComponent> _ZZCDFElect = new List<AComponent>();
+        private List<AComponent> _ZZCDFComponents = new List<AComponent>();
 
         public List<LogisticException> Exceptions = new List<LogisticException>();
 
@@ -309,7 +309,7 @@ namespace Ixlelin.UserPanel
                 objAComponent.NEW_LINE = true;
                 objAComponent.NEW_CELL = true;
                 objAComponent.LINE_REVEAL = false;
-                _ZZCDFElect.Add(objAComponent); oXForm.AddObject(objAComponent);
+                _ZZCDFComponents.Add(objAComponent); oXForm.AddObject(objAComponent);
             }
             if (_DocsPermission.AccessRight(UID_CODE, ZZLOGON_ID, "SECURITY_CODE"))
             {
